@@ -783,19 +783,54 @@ namespace ChannelImporter
 
         private void importGroupChannel(ChannelGroupBean cha, MySqlConnection connection, CardBean cardBean)
         {
-            MySqlCommand cmd = new MySqlCommand();
-            cmd.Connection = connection;
-            cmd.CommandText = "INSERT INTO myTable VALUES(NULL, @number, @text)";
-            cmd.Prepare();
+            // The line's channel is looked up by its tuning values among the channels mapped to
+            // the chosen card. If the card lacks it, the line is skipped.
+            MySqlCommand command = connection.CreateCommand();
+            command.CommandText = "Select tun.idChannel from mptvdb.channelmap card2cha, mptvdb.tuningdetail tun "
+            + " where card2cha.idCard = @idCard and card2cha.idChannel = tun.idChannel"
+            + " and tun.name = @name"
+            + " and tun.provider = @provider"
+            + " and tun.channelType = @channelType"
+            + " and tun.frequency = @frequency"
+            + " and tun.networkId = @networkId"
+            + " and tun.transportId = @transportId"
+            + " and tun.serviceId = @serviceId"
+            + " and tun.pmtPid = @pmtPid";
+            command.Parameters.AddWithValue("@idCard", cardBean.Id);
+            command.Parameters.AddWithValue("@name", cha.name);
+            command.Parameters.AddWithValue("@provider", cha.provider);
+            command.Parameters.AddWithValue("@channelType", cha.channelType);
+            command.Parameters.AddWithValue("@frequency", cha.frequency);
+            command.Parameters.AddWithValue("@networkId", cha.networkId);
+            command.Parameters.AddWithValue("@transportId", cha.transportId);
+            command.Parameters.AddWithValue("@serviceId", cha.serviceId);
+            command.Parameters.AddWithValue("@pmtPid", cha.pmtPid);
+            object idChannel = command.ExecuteScalar();
+            if (idChannel == null)
+                return;
 
-            cmd.Parameters.AddWithValue("@number", 1);
-            cmd.Parameters.AddWithValue("@text", "One");
-            for (int i = 1; i <= 1000; i++)
+            // A group the database lacks is created with the line's group sortOrder.
+            command = connection.CreateCommand();
+            command.CommandText = "Select idGroup from mptvdb.channelgroup where groupName = @groupName";
+            command.Parameters.AddWithValue("@groupName", cha.groupName);
+            object idGroup = command.ExecuteScalar();
+            if (idGroup == null)
             {
-                cmd.Parameters["@number"].Value = i;
-                cmd.Parameters["@text"].Value = "A string value";
-                cmd.ExecuteNonQuery();
+                command.CommandText = "Insert into mptvdb.channelgroup (groupName, sortOrder) values (@groupName, @sortOrder)";
+                command.Parameters.AddWithValue("@sortOrder", cha.groupSortOrder);
+                command.ExecuteNonQuery();
+                idGroup = command.LastInsertedId;
             }
+
+            // The channel joins the group with the line's SortOrder, unless it is a member already.
+            command = connection.CreateCommand();
+            command.CommandText = "Insert into mptvdb.groupmap (idGroup, idChannel, SortOrder) "
+                + "select @idGroup, @idChannel, @sortOrder from dual where not exists "
+                + "(select 1 from mptvdb.groupmap where idGroup = @idGroup and idChannel = @idChannel)";
+            command.Parameters.AddWithValue("@idGroup", idGroup);
+            command.Parameters.AddWithValue("@idChannel", idChannel);
+            command.Parameters.AddWithValue("@sortOrder", cha.sortOrder);
+            command.ExecuteNonQuery();
         }
 
 

@@ -175,6 +175,28 @@ namespace ChannelImporter.Tests
         }
 
         [Fact]
+        public void ImportGroups_IntoACard_RestoresExportedGroupsOnce_AndSkipsChannelsTheCardLacks()
+        {
+            Connect();
+            form.exportGroupsButton.PerformClick();
+            string[] exported = System.IO.File.ReadAllLines(file);
+            Execute("delete from mptvdb.groupmap where idGroup != 1; delete from mptvdb.channelgroup where idGroup != 1");
+
+            form.cardComboBox.SelectedIndex = 1;
+            form.importGroupsButton.PerformClick();
+            Assert.Equal("1", Execute("select count(*) from mptvdb.channelgroup"));
+
+            form.cardComboBox.SelectedIndex = 0;
+            form.importGroupsButton.PerformClick();
+            form.importGroupsButton.PerformClick();
+            Assert.Equal("6", Execute("select count(*) from mptvdb.groupmap"));
+            form.connectButton.PerformClick();
+            form.exportGroupsButton.PerformClick();
+            Assert.Equal(exported, System.IO.File.ReadAllLines(file));
+            Assert.Single(form.Messages);
+        }
+
+        [Fact]
         public void Scripts_HideUngroupedChannelsFromTheGuide_ThenSetDisplayNamesFromTuningNames()
         {
             Connect();
