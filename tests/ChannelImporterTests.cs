@@ -19,7 +19,7 @@ namespace ChannelImporter.Tests
         public List<string> Messages = new List<string>();
         public string AskedQuestion;
         public DialogResult Answer = DialogResult.Yes;
-        public string File;
+        public string ChosenFile;
 
         public override void Message(string text) { Messages.Add(text); }
 
@@ -29,7 +29,7 @@ namespace ChannelImporter.Tests
             return Answer;
         }
 
-        protected override string ChooseFile(FileDialog dialog) { return File; }
+        protected override string ChooseFile(FileDialog dialog) { return ChosenFile; }
     }
 
     public class ChannelImporterTests : IDisposable
@@ -42,16 +42,16 @@ namespace ChannelImporter.Tests
 
         public ChannelImporterTests()
         {
-            Execute(System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mptvdb.sql")));
+            Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mptvdb.sql")));
             form.Show();
             Application.DoEvents();
-            form.File = file;
+            form.ChosenFile = file;
         }
 
         public void Dispose()
         {
             form.Dispose();
-            System.IO.File.Delete(file);
+            File.Delete(file);
         }
 
         static string Execute(string sql)
@@ -114,7 +114,7 @@ namespace ChannelImporter.Tests
         {
             Connect();
             form.exportButton.PerformClick();
-            string[] lines = System.IO.File.ReadAllLines(file);
+            string[] lines = File.ReadAllLines(file);
             Assert.Equal(new[] { "Bayern 3", "Das Erste HD", "ZDF HD" }, lines.Select(l => l.Split(';')[0]).OrderBy(n => n));
             Assert.All(lines, l => Assert.Equal(31, l.Split(';').Length));
             Assert.StartsWith("ZDF HD;ZDF;3;11362000;0;0;1;1;1011;11110;6100;1;", lines.Single(l => l.StartsWith("ZDF")));
@@ -128,12 +128,12 @@ namespace ChannelImporter.Tests
         {
             Connect();
             form.exportButton.PerformClick();
-            List<string> lines = System.IO.File.ReadAllLines(file).Where(l => !l.StartsWith("Bayern 3")).ToList();
+            List<string> lines = File.ReadAllLines(file).Where(l => !l.StartsWith("Bayern 3")).ToList();
             string[] fields = lines[0].Split(';');
             fields[0] = Csv.Escape("3sat; HD");
             fields[9] = "28011";
             lines.Add(string.Join(";", fields));
-            System.IO.File.WriteAllLines(file, lines);
+            File.WriteAllLines(file, lines);
 
             form.Answer = answer;
             form.importButton.PerformClick();
@@ -171,7 +171,7 @@ namespace ChannelImporter.Tests
             Assert.Equal(new[] {
                 "Nachrichten;ZDF HD;ZDF;3;11362000;1;1011;11110;6100;1;0",
                 "Nachrichten;Das Erste HD;ARD;3;11494000;1;1019;10301;5100;1;1",
-                "Favoriten;Das Erste HD;ARD;3;11494000;1;1019;10301;5100;2;0" }, System.IO.File.ReadAllLines(file));
+                "Favoriten;Das Erste HD;ARD;3;11494000;1;1019;10301;5100;2;0" }, File.ReadAllLines(file));
         }
 
         [Fact]
@@ -179,7 +179,7 @@ namespace ChannelImporter.Tests
         {
             Connect();
             form.exportGroupsButton.PerformClick();
-            string[] exported = System.IO.File.ReadAllLines(file);
+            string[] exported = File.ReadAllLines(file);
             Execute("delete from mptvdb.groupmap where idGroup != 1; delete from mptvdb.channelgroup where idGroup != 1");
 
             form.cardComboBox.SelectedIndex = 1;
@@ -192,7 +192,7 @@ namespace ChannelImporter.Tests
             Assert.Equal("6", Execute("select count(*) from mptvdb.groupmap"));
             form.connectButton.PerformClick();
             form.exportGroupsButton.PerformClick();
-            Assert.Equal(exported, System.IO.File.ReadAllLines(file));
+            Assert.Equal(exported, File.ReadAllLines(file));
             Assert.Single(form.Messages);
         }
 
