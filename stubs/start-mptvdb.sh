@@ -3,7 +3,7 @@
 # on 127.0.0.1:3306, makes the login channelimporter/channelimporter and loads mptvdb.sql.
 set -eu
 cd "$(dirname "$0")"
-if ! command -v mysqld >/dev/null; then
+if ! dpkg -s mariadb-server >/dev/null 2>&1; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mariadb-server >/dev/null
 fi
