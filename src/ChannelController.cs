@@ -294,7 +294,7 @@ namespace ChannelImporter
             connection.Open();
             foreach (ChannelBean cha in oldChannels)
             {
-                deleteChannel(cha, connection);
+                deleteChannel(cha, cardBean.Id, connection);
             }
 
             connection.Close();
@@ -335,7 +335,7 @@ namespace ChannelImporter
             command.Parameters.AddWithValue("@isVCRSignal", cha.isVCRSignal);
         }
 
-        private void deleteChannel(ChannelBean cha, MySqlConnection connection)
+        private void deleteChannel(ChannelBean cha, String cardId, MySqlConnection connection)
         {            
             MySqlCommand command = connection.CreateCommand();
             command.CommandText = "Select idChannel from mptvdb.tuningdetail tun "
@@ -385,10 +385,11 @@ namespace ChannelImporter
             if (idChannel != null)
             {
                 command = connection.CreateCommand();
-                // This removes the channel's mapping rows for every card, not only for cardBean.
-                // The channel and tuning rows stay in place.
-                command.CommandText = "DELETE FROM mptvdb.channelmap where idChannel = @idChannel";
+                // This removes only the channel's mapping to the chosen card. The channel and tuning
+                // rows and its mappings to other cards stay in place.
+                command.CommandText = "DELETE FROM mptvdb.channelmap where idChannel = @idChannel and idCard = @idCard";
                 command.Parameters.AddWithValue("@idChannel", idChannel);
+                command.Parameters.AddWithValue("@idCard", cardId);
 
                 command.ExecuteNonQuery();
             }

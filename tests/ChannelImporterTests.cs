@@ -126,6 +126,7 @@ namespace ChannelImporter.Tests
         [InlineData(DialogResult.Cancel, "1,2,3")]
         public void ImportChannels_InsertsTheNewOnes_AndUnmapsTheOldOnesOnlyOnYes(DialogResult answer, string mapped)
         {
+            Execute("insert into mptvdb.channelmap (idChannel, idCard) values (3, 2)");
             Connect();
             form.exportButton.PerformClick();
             List<string> lines = File.ReadAllLines(file).Where(l => !l.StartsWith("Bayern 3")).ToList();
@@ -140,6 +141,7 @@ namespace ChannelImporter.Tests
 
             Assert.Equal("Neue Channels           1\nIdentische Channels 2\n Alte Channels       1\n Sollen die Alten Channels gelöscht werden?", form.AskedQuestion);
             Assert.Equal(mapped, Execute("select idChannel from mptvdb.channelmap where idCard = 1 order by idChannel"));
+            Assert.Equal("3", Execute("select idChannel from mptvdb.channelmap where idCard = 2"));
             Assert.Equal("Anzahl Sender: " + mapped.Split(',').Length, form.channelCountLabel.Text);
             Assert.Equal("Import erfolgreich durchgefuehrt", form.Messages.Last());
             if (answer != DialogResult.Cancel)
