@@ -278,7 +278,8 @@ namespace ChannelImporter
                 LoadData();
                 MyForm.LoadComplete(Cards);
 
-                MyForm.Message("Import erfolgreich durchgefuehrt");
+                if (confirm != DialogResult.Cancel)
+                    MyForm.Message("Import erfolgreich durchgefuehrt");
             }
             catch (Exception e)
             {

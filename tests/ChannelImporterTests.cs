@@ -143,14 +143,17 @@ namespace ChannelImporter.Tests
             Assert.Equal(mapped, Execute("select idChannel from mptvdb.channelmap where idCard = 1 order by idChannel"));
             Assert.Equal("3", Execute("select idChannel from mptvdb.channelmap where idCard = 2"));
             Assert.Equal("Anzahl Sender: " + mapped.Split(',').Length, form.channelCountLabel.Text);
-            Assert.Equal("Import erfolgreich durchgefuehrt", form.Messages.Last());
             if (answer != DialogResult.Cancel)
             {
+                Assert.Equal("Import erfolgreich durchgefuehrt", form.Messages.Last());
                 Assert.Equal("3sat; HD", Execute("select displayName from mptvdb.channel where idChannel = 4"));
                 Assert.Equal("4,3sat; HD,4", Execute("select concat_ws(',', idChannel, name, channelNumber) from mptvdb.tuningdetail where idTuning = 4"));
             }
             else
+            {
                 Assert.Equal("3", Execute("select count(*) from mptvdb.channel"));
+                Assert.DoesNotContain("Import erfolgreich durchgefuehrt", form.Messages);
+            }
         }
 
         [Fact]
