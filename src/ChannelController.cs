@@ -38,66 +38,71 @@ namespace ChannelImporter
         {
             MySqlConnection connection = new MySqlConnection(myConnectionString);
             connection.Open();
-            MySqlCommand command = connection.CreateCommand();
-
-            command.CommandText = "Select idCard, name from mptvdb.card";
-
-            MySqlDataReader dataReader = command.ExecuteReader();
-
-            Cards = new List<CardBean>();
-            while (dataReader.Read())
+            try
             {
-                String cardId = dataReader.GetString(0);
-                String cardName = dataReader.GetString(1);
+                MySqlCommand command = connection.CreateCommand();
 
-                Cards.Add(new CardBean()
+                command.CommandText = "Select idCard, name from mptvdb.card";
+
+                MySqlDataReader dataReader = command.ExecuteReader();
+
+                Cards = new List<CardBean>();
+                while (dataReader.Read())
                 {
-                    Id = cardId,
-                    Name = cardName,
-                    Channels = GetChannel(cardId)
-                });
+                    String cardId = dataReader.GetString(0);
+                    String cardName = dataReader.GetString(1);
 
+                    Cards.Add(new CardBean()
+                    {
+                        Id = cardId,
+                        Name = cardName,
+                        Channels = GetChannel(cardId)
+                    });
+
+                }
+                dataReader.Close();
+
+
+                Groups = new List<ChannelGroupBean>();
+
+                // The 'All Channels' group is excluded. Rows come ordered by group and then by
+                // position within the group, and the export file keeps that order.
+                command.CommandText = "Select "
+                            + "cg.groupName, "
+                            + "td.name, "
+                            + "td.provider, "
+                            + "td.channelType, "
+                            + "td.frequency, "
+                            + "td.networkId, "
+                            + "transportId, "
+                            + "serviceId, "
+                            + "pmtPid, "
+                            + "cg.sortOrder, "
+                            + "gm.SortOrder "
+
+                            + " from mptvdb.channelgroup cg, "
+                            + "mptvdb.groupmap gm, "
+                            + "mptvdb.tuningdetail td "
+
+                            + " where "
+                            + "cg.idGroup = gm.idGroup "
+                            + " and gm.idChannel = td.idChannel "
+                            + " and groupName != 'All Channels' "
+
+                            + " order by cg.sortOrder, gm.SortOrder";
+
+                dataReader = command.ExecuteReader();
+
+                while (dataReader.Read())
+                {
+                    Groups.Add(new ChannelGroupBean(dataReader));
+                }
+                dataReader.Close();
             }
-            dataReader.Close();
-
-
-            Groups = new List<ChannelGroupBean>();
-
-            // The 'All Channels' group is excluded. Rows come ordered by group and then by
-            // position within the group, and the export file keeps that order.
-            command.CommandText = "Select "
-                        + "cg.groupName, "
-                        + "td.name, "
-                        + "td.provider, "
-                        + "td.channelType, "
-                        + "td.frequency, "
-                        + "td.networkId, "
-                        + "transportId, "
-                        + "serviceId, "
-                        + "pmtPid, "
-                        + "cg.sortOrder, "
-                        + "gm.SortOrder "
-
-                        + " from mptvdb.channelgroup cg, "
-                        + "mptvdb.groupmap gm, "
-                        + "mptvdb.tuningdetail td "
-
-                        + " where "
-                        + "cg.idGroup = gm.idGroup "
-                        + " and gm.idChannel = td.idChannel "
-                        + " and groupName != 'All Channels' "
-
-                        + " order by cg.sortOrder, gm.SortOrder";
-
-            dataReader = command.ExecuteReader();
-
-            while (dataReader.Read())
+            finally
             {
-                Groups.Add(new ChannelGroupBean(dataReader));
+                connection.Close();
             }
-            dataReader.Close();
-
-            connection.Close();
         }
 
         /// <summary>
@@ -108,95 +113,100 @@ namespace ChannelImporter
         {
             MySqlConnection connection = new MySqlConnection(myConnectionString);
             connection.Open();
-
-            List<ChannelBean> chan = new List<ChannelBean>();
-
-            MySqlCommand command = connection.CreateCommand();
-            command.CommandText =
-      "SELECT distinct  tun.name ,   "
-    + "tun.provider ,   "
-    + "tun.channelType ,   "
-    + "tun.channelNumber ,      "
-    + "tun.frequency ,   "
-    + "tun.countryId ,   "
-    + "tun.isRadio,   "
-    + "tun.isTv ,   "
-    + "tun.networkId ,    "
-    + "tun.transportId ,   "
-    + "tun.serviceId ,   "
-    + "tun.pmtPid ,   "
-    + "tun.freeToAir ,               "
-    + "tun.modulation ,   "
-    + "tun.polarisation ,   "
-    + "tun.symbolrate ,   "
-    + "tun.diseqc ,            "
-    + "tun.switchingFrequency ,   "
-    + "tun.bandwidth ,   "
-    + "tun.majorChannel ,                    "
-    + "tun.minorChannel ,   "
-    + "tun.videoSource ,   "
-    + "tun.tuningSource ,   "
-    + "tun.band ,           "
-    + "tun.satIndex ,   "
-    + "tun.innerFecRate ,   "
-    + "tun.pilot ,   "
-    + "tun.rollOff ,   "
-    + "tun.url ,      "
-    + "tun.bitrate ,   "
-    + "tun.audioSource ,   "
-    + "tun.isVCRSignal                                "
-    + "FROM mptvdb.channelmap card2cha,                                                     "
-    + "mptvdb.channel cha,                                                                "
-    + "mptvdb.tuningdetail tun                                                          "
-    + "WHERE card2cha.idCard  =  @idCard AND card2cha.idChannel = cha.idChannel                                             "
-    + "AND cha.idChannel      = tun.idChannel                                            ";
-            command.Parameters.AddWithValue("@idCard", id);
-
-            MySqlDataReader dataReader = command.ExecuteReader();
-
-            while (dataReader.Read())
+            try
             {
-                ChannelBean actChannel = new ChannelBean();
-                // GetString throws on a NULL column, so one NULL field in any tuning row aborts
-                // the whole load.
-                actChannel.name = dataReader.GetString(0);
-                actChannel.provider = dataReader.GetString(1);
-                actChannel.channelType = dataReader.GetString(2);
-                // Column 3 (channelNumber) is selected but not stored, so the remaining indexes
-                // start at 4.
-                actChannel.frequency = dataReader.GetString(4);
-                actChannel.countryId = dataReader.GetString(5);
-                actChannel.isRadio = dataReader.GetString(6);
-                actChannel.isTv = dataReader.GetString(7);
-                actChannel.networkId = dataReader.GetString(8);
-                actChannel.transportId = dataReader.GetString(9);
-                actChannel.serviceId = dataReader.GetString(10);
-                actChannel.pmtPid = dataReader.GetString(11);
-                actChannel.freeToAir = dataReader.GetString(12);
-                actChannel.modulation = dataReader.GetString(13);
-                actChannel.polarisation = dataReader.GetString(14);
-                actChannel.symbolrate = dataReader.GetString(15);
-                actChannel.diseqc = dataReader.GetString(16);
-                actChannel.switchingFrequency = dataReader.GetString(17);
-                actChannel.bandwidth = dataReader.GetString(18);
-                actChannel.majorChannel = dataReader.GetString(19);
-                actChannel.minorChannel = dataReader.GetString(20);
-                actChannel.videoSource = dataReader.GetString(21);
-                actChannel.tuningSource = dataReader.GetString(22);
-                actChannel.band = dataReader.GetString(23);
-                actChannel.satIndex = dataReader.GetString(24);
-                actChannel.innerFecRate = dataReader.GetString(25);
-                actChannel.pilot = dataReader.GetString(26);
-                actChannel.rollOff = dataReader.GetString(27);
-                actChannel.url = dataReader.GetString(28);
-                actChannel.bitrate = dataReader.GetString(29);
-                actChannel.audioSource = dataReader.GetString(30);
-                actChannel.isVCRSignal = dataReader.GetString(31);
+                List<ChannelBean> chan = new List<ChannelBean>();
 
-                chan.Add(actChannel);
+                MySqlCommand command = connection.CreateCommand();
+                command.CommandText =
+          "SELECT distinct  tun.name ,   "
+        + "tun.provider ,   "
+        + "tun.channelType ,   "
+        + "tun.channelNumber ,      "
+        + "tun.frequency ,   "
+        + "tun.countryId ,   "
+        + "tun.isRadio,   "
+        + "tun.isTv ,   "
+        + "tun.networkId ,    "
+        + "tun.transportId ,   "
+        + "tun.serviceId ,   "
+        + "tun.pmtPid ,   "
+        + "tun.freeToAir ,               "
+        + "tun.modulation ,   "
+        + "tun.polarisation ,   "
+        + "tun.symbolrate ,   "
+        + "tun.diseqc ,            "
+        + "tun.switchingFrequency ,   "
+        + "tun.bandwidth ,   "
+        + "tun.majorChannel ,                    "
+        + "tun.minorChannel ,   "
+        + "tun.videoSource ,   "
+        + "tun.tuningSource ,   "
+        + "tun.band ,           "
+        + "tun.satIndex ,   "
+        + "tun.innerFecRate ,   "
+        + "tun.pilot ,   "
+        + "tun.rollOff ,   "
+        + "tun.url ,      "
+        + "tun.bitrate ,   "
+        + "tun.audioSource ,   "
+        + "tun.isVCRSignal                                "
+        + "FROM mptvdb.channelmap card2cha,                                                     "
+        + "mptvdb.channel cha,                                                                "
+        + "mptvdb.tuningdetail tun                                                          "
+        + "WHERE card2cha.idCard  =  @idCard AND card2cha.idChannel = cha.idChannel                                             "
+        + "AND cha.idChannel      = tun.idChannel                                            ";
+                command.Parameters.AddWithValue("@idCard", id);
+
+                MySqlDataReader dataReader = command.ExecuteReader();
+
+                while (dataReader.Read())
+                {
+                    ChannelBean actChannel = new ChannelBean();
+                    // GetString throws on a NULL column, so one NULL field in any tuning row aborts
+                    // the whole load.
+                    actChannel.name = dataReader.GetString(0);
+                    actChannel.provider = dataReader.GetString(1);
+                    actChannel.channelType = dataReader.GetString(2);
+                    // Column 3 (channelNumber) is selected but not stored, so the remaining indexes
+                    // start at 4.
+                    actChannel.frequency = dataReader.GetString(4);
+                    actChannel.countryId = dataReader.GetString(5);
+                    actChannel.isRadio = dataReader.GetString(6);
+                    actChannel.isTv = dataReader.GetString(7);
+                    actChannel.networkId = dataReader.GetString(8);
+                    actChannel.transportId = dataReader.GetString(9);
+                    actChannel.serviceId = dataReader.GetString(10);
+                    actChannel.pmtPid = dataReader.GetString(11);
+                    actChannel.freeToAir = dataReader.GetString(12);
+                    actChannel.modulation = dataReader.GetString(13);
+                    actChannel.polarisation = dataReader.GetString(14);
+                    actChannel.symbolrate = dataReader.GetString(15);
+                    actChannel.diseqc = dataReader.GetString(16);
+                    actChannel.switchingFrequency = dataReader.GetString(17);
+                    actChannel.bandwidth = dataReader.GetString(18);
+                    actChannel.majorChannel = dataReader.GetString(19);
+                    actChannel.minorChannel = dataReader.GetString(20);
+                    actChannel.videoSource = dataReader.GetString(21);
+                    actChannel.tuningSource = dataReader.GetString(22);
+                    actChannel.band = dataReader.GetString(23);
+                    actChannel.satIndex = dataReader.GetString(24);
+                    actChannel.innerFecRate = dataReader.GetString(25);
+                    actChannel.pilot = dataReader.GetString(26);
+                    actChannel.rollOff = dataReader.GetString(27);
+                    actChannel.url = dataReader.GetString(28);
+                    actChannel.bitrate = dataReader.GetString(29);
+                    actChannel.audioSource = dataReader.GetString(30);
+                    actChannel.isVCRSignal = dataReader.GetString(31);
+
+                    chan.Add(actChannel);
+                }
+                return chan;
             }
-            connection.Close();
-            return chan;
+            finally
+            {
+                connection.Close();
+            }
         }
 
         internal void LoadChannelDataCount(int index)
