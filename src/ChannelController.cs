@@ -677,9 +677,9 @@ namespace ChannelImporter
         /// <summary>
         /// The new connection string is kept even when loading with it fails.
         /// </summary>
-        internal void Reconnect(string p)
+        internal void Reconnect(string connectionString)
         {
-            myConnectionString = p;
+            myConnectionString = connectionString;
             try
             {
                 
@@ -697,9 +697,9 @@ namespace ChannelImporter
         /// 0 hides ungrouped channels in the guide, 1 resets display names, and any other value
         /// only writes to the console.
         /// </summary>
-        internal void ExecuteScript(int p)
+        internal void ExecuteScript(int scriptIndex)
         {
-            switch (p)
+            switch (scriptIndex)
             {
                 case 0: 
                     deaktiviereChannels();
@@ -750,7 +750,7 @@ namespace ChannelImporter
         
         }
 
-        internal void ImportChannelGroupFile(string FileName, int CardItemId)
+        internal void ImportChannelGroupFile(string FileName, int cardindex)
         {
             FileStream aFile = null;
             try
@@ -782,7 +782,7 @@ namespace ChannelImporter
             {
                 try
                 {
-                    importGroupChannel(cha, connection, Cards[CardItemId]);
+                    importGroupChannel(cha, connection, Cards[cardindex]);
                 }
                 catch (Exception e)
                 {
