@@ -56,7 +56,7 @@ namespace ChannelImporter
                     {
                         Id = cardId,
                         Name = cardName,
-                        Channels = GetChannel(cardId)
+                        Channels = GetChannels(cardId)
                     });
 
                 }
@@ -109,7 +109,7 @@ namespace ChannelImporter
         /// This opens its own connection because LoadData still has a reader open on its
         /// connection. MySQL allows only one open reader per connection.
         /// </summary>
-        private List<ChannelBean> GetChannel(String id)
+        private List<ChannelBean> GetChannels(String id)
         {
             MySqlConnection connection = new MySqlConnection(myConnectionString);
             connection.Open();
