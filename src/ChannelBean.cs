@@ -330,7 +330,7 @@ namespace ChannelImporter
             // Two channels are equal only when every field, name included, produces the same
             // escaped text. Any difference in spelling or formatting of a value, such as a
             // frequency written another way, makes the two channels distinct.
-            return this.ToString().Equals(((ChannelBean)obj).ToString());
+            return this.ToString().Equals(obj.ToString());
         }
 
         public override int GetHashCode()

@@ -655,23 +655,17 @@ namespace ChannelImporter
         /// </summary>
         private List<ChannelBean> GetNewChannels(List<ChannelBean> channelsNew, List<ChannelBean> channelsOld)
         {
-            IEnumerable<ChannelBean> then = channelsNew.Except(channelsOld);
-
-            return new List<ChannelBean>(then);
+            return new List<ChannelBean>(channelsNew.Except(channelsOld));
         }
 
         private List<ChannelBean> GetOldChannels(List<ChannelBean> channelsNew, List<ChannelBean> channelsOld)
         {
-            IEnumerable<ChannelBean> then = channelsOld.Except(channelsNew);
-
-            return new List<ChannelBean>(then);
+            return new List<ChannelBean>(channelsOld.Except(channelsNew));
         }
 
         private List<ChannelBean> GetIntersectChannels(List<ChannelBean> channelsNew, List<ChannelBean> channelsOld)
         {
-            IEnumerable<ChannelBean> then = channelsNew.Intersect(channelsOld);
-
-            return new List<ChannelBean>(then);
+            return new List<ChannelBean>(channelsNew.Intersect(channelsOld));
         }
 
         /// <summary>
